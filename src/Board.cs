@@ -6,7 +6,8 @@ public class Board {
 	public int[] fv = {
 		-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,
 		-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,
-		-1,-1,-1,-1,-1,-1,-1,-1,-1,-1 };
+		-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1 };
+	public bool[] pr = new bool[PP_out];
 
 	public const int _Resv = -1, B_spool = -2, W_spool = -3;
 	public const int Black_in = 0, Black_out = 81, White_in = 81, White_out = 162;
@@ -38,13 +39,24 @@ public class Board {
 		this.isWhite = isWhite;
 	}
 	public Board move (int from, int to, out int capture, bool promote = false) {
-		capture = -1;
+		int id = Array.IndexOf(fv, from + (isWhite ? White_in : Black_in));
+		if (id < 0) throw new ArgumentOutOfRangeException();
+		capture = Array.IndexOf(fv, to + (isWhite ? Black_in : White_in));
+		if (capture >= 0) set(capture, isWhite ? W_spool : B_spool);
+		set(id, to, isWhite, pr[id] || promote);
+		isWhite = !isWhite;
 		return this;
 	}
 	public Board unmove (int from, int to, int capture = -1, bool promote = false) {
+		isWhite = !isWhite;
+		int id = Array.IndexOf(fv, to + (isWhite ? White_in : Black_in));
+		set(id, from, isWhite, pr[id] && !promote);
+		if (capture >= 0) set(capture, to, !isWhite);
 		return this;
 	}
 	public Board set (int pidx, int to, bool iswhite = false, bool ispromote = false) {
+		fv[pidx] = to < 0 ? to : to + (iswhite ? White_in : Black_in);
+		pr[pidx] = ispromote;
 		return this;
 	}
 }
