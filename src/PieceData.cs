@@ -7,6 +7,7 @@ public class PieceData {
 		S = new PieceData(0.645f, 0.73f, 0.23f), N = new PieceData(0.61f, 0.70f, 0.22f),
 		L = new PieceData(0.575f, 0.69f, 0.22f), P = new PieceData(0.54f, 0.67f, 0.21f);
 	public float w, l, h;
+	Mesh mesh;
 	public PieceData(float w, float l, float h) {
 		this.w = w; this.l = l; this.h = h;
 	}
@@ -32,7 +33,7 @@ public class PieceData {
 		return m;
 	}
 	public void setPiece(GameObject obj, Vector3 v3, bool isPromote, bool isWhite) {
-		obj.GetComponent<MeshFilter>().mesh = makeMesh();
+		obj.GetComponent<MeshFilter>().mesh = mesh ??= makeMesh();
 		obj.transform.localPosition = v3 + new Vector3(0f, isPromote ? h : 0f, 0f);
 		obj.transform.localRotation = Quaternion.Euler(0f, isWhite ? 180f : 0f, isPromote ? 180f : 0f);
 	}

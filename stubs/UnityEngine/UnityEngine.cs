@@ -139,9 +139,11 @@ namespace UnityEngine {
 			N.Vector3 o = ray.origin, d = ray.direction;
 			foreach (MeshCollider c in MeshCollider.all) {
 				Mesh m = c.sharedMesh;
+				Vector3 at = c.transform.position;
+				Quaternion r = c.transform.rotation;
 				float best = float.PositiveInfinity;
 				for (int i = 0; m != null && i < m.triangles.Length; i += 3) {
-					N.Vector3 a = world(c, m, i), e1 = world(c, m, i + 1) - a, e2 = world(c, m, i + 2) - a;
+					N.Vector3 a = world(at, r, m, i), e1 = world(at, r, m, i + 1) - a, e2 = world(at, r, m, i + 2) - a;
 					N.Vector3 p = N.Vector3.Cross(d, e2), s = o - a, q = N.Vector3.Cross(s, e1);
 					float det = N.Vector3.Dot(e1, p), u = N.Vector3.Dot(s, p) / det, v = N.Vector3.Dot(d, q) / det;
 					float t = N.Vector3.Dot(e2, q) / det;
@@ -151,8 +153,8 @@ namespace UnityEngine {
 			}
 			return hits.ToArray();
 		}
-		static N.Vector3 world(Component c, Mesh m, int i) {
-			return c.transform.position + c.transform.rotation * m.vertices[m.triangles[i]];
+		static N.Vector3 world(Vector3 at, Quaternion r, Mesh m, int i) {
+			return at + r * m.vertices[m.triangles[i]];
 		}
 	}
 	public static class Screen { public static int width = 1024, height = 768; }
