@@ -42,7 +42,7 @@ public class Board {
 		int id = Array.IndexOf(fv, from + (isWhite ? White_in : Black_in));
 		if (id < 0) throw new ArgumentOutOfRangeException();
 		capture = Array.IndexOf(fv, to + (isWhite ? Black_in : White_in));
-		if (capture >= 0) set(capture, isWhite ? W_spool : B_spool);
+		if (capture >= 0) set(capture, isWhite ? W_spool : B_spool, false, pr[capture]);
 		set(id, to, isWhite, pr[id] || promote);
 		isWhite = !isWhite;
 		return this;
@@ -51,7 +51,7 @@ public class Board {
 		isWhite = !isWhite;
 		int id = Array.IndexOf(fv, to + (isWhite ? White_in : Black_in));
 		set(id, from, isWhite, pr[id] && !promote);
-		if (capture >= 0) set(capture, to, !isWhite);
+		if (capture >= 0) set(capture, to, !isWhite, pr[capture]);
 		return this;
 	}
 	public Board set (int pidx, int to, bool iswhite = false, bool ispromote = false) {

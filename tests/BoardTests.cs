@@ -12,6 +12,7 @@ public class BoardTests {
 		int[] fv = empty();
 		fv[0] = 76; fv[1] = 4 + 81; fv[22] = 40; fv[23] = 31 + 81;
 		Board b = new Board(fv, false);
+		b.set(23, 31, true, true);
 		int[] before = (int[])b.fv.Clone();
 		b.move(40, 31, out int c, true);
 		Assert.Equal(23, c);
@@ -22,6 +23,7 @@ public class BoardTests {
 		b.unmove(40, 31, c, true);
 		Assert.Equal(before, b.fv);
 		Assert.False(b.pr[22]);
+		Assert.True(b.pr[23]);
 		Assert.False(b.isWhite);
 		Assert.Throws<ArgumentOutOfRangeException>(() => b.move(4, 13, out c));
 	}
