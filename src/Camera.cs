@@ -201,12 +201,12 @@ public class CamTestGUI : MonoBehaviour {
 		if(Input.GetMouseButtonDown(0)) {
 			Ray ray = cam.ScreenPointToRay(Input.mousePosition);
 			RaycastHit[] hits = Physics.RaycastAll(ray, ray_distance);
-			Array.Sort(hits, new Comparison<RaycastHit>(CompareRaycastHit));
+			Array.Sort(hits, CompareRaycastHit);
 			if(hits.Length > 0) {
 				clicked_info = new string[hits.Length];
 				for(int i = 0; i < hits.Length; i++) {
 					GameObject piece = hits[i].collider.gameObject;
-					clicked_info[i] = "" +
+					clicked_info[i] =
 						hits[i].distance.ToString("0.00") + " : " +
 						piece.name + " : " +
 						piece.transform.localRotation.eulerAngles.ToString() + " : " +
