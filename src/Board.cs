@@ -18,7 +18,7 @@ public class Board {
 					 PS_in = 10, PS_out = 14,
 					 PN_in = 14, PN_out = 18,
 					 PL_in = 18, PL_out = 22,
-					 PP_in = 22, PP_out = 30+10;
+					 PP_in = 22, PP_out = 40;
 	public Board (int[] fv, bool isWhite) {
 		if (fv.Length < PP_out) throw new ArgumentOutOfRangeException();
 		for (int id = 0; id < PP_out; id++) {
